@@ -64,7 +64,7 @@ public partial class LevelController : MonoBehaviour {
 		roads[2] = GameController.self.library.list.First(x => x.data.buildingName == "Road");
 	}
 	/// <summary>
-	/// Returns 2 when neighbouring roads touch both axes, 1 when only vertical, 0 when only
+	/// Returns 2 when neighbouring roads touch both axes, 0 when only vertical, 1 when only
 	/// horizontal and -1 when none touch. Callers turn -1 into 2, so an isolated road uses the
 	/// plain Road piece.
 	/// </summary>
@@ -113,11 +113,11 @@ public partial class LevelController : MonoBehaviour {
 			if(horizontal){
 				state = 2;	
 			}else{
-				state = 1;	
+				state = 0;	
 			}
 		}else{
 			if(horizontal){
-				state = 0;		
+				state = 1;		
 			}else{
 				state = -1;	
 			}

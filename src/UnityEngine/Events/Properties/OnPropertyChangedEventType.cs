@@ -1,0 +1,11 @@
+using System;
+
+namespace UnityEngine.Events.Properties{
+	/// <summary>
+	/// Carries a property name and its new value.
+	/// </summary>
+	[Serializable]
+	public class OnPropertyChangedEventType : UnityEvent<string, object>{
+	}
+
+}//namespace
