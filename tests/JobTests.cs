@@ -122,15 +122,18 @@ public class JobTests : Play
     public void MoveCarriesTheBuildingAndCancelPutsItBack()
     {
         Do("click Play");
+        Build("0", "Market", 1, 1);
+        Do(Tap(1, 1), "click TimerBoost", "click Yes", "click Move", "wait 1");
+        Assert.DoesNotContain("Ready", Screen);
+        Do(Tap(3, 2), "click Commit");
+        Assert.Contains("building Market at 3,2 level 1", Screen);
+        Assert.Contains("Ready", Screen);
         Build("2", "Park", 1, 1);
         Do(Tap(1, 1), "click Move", "wait 1");
-        Do(Tap(3, 2), "click Commit");
-        Assert.Contains("building Park at 3,2 level 1", Screen);
-        Do(Tap(3, 2), "click Move", "wait 1");
         Do(Tap(-2, -2), "click Cancel");
-        Assert.Contains("building Park at 3,2 level 1", Screen);
-        Build("2", "Park", 1, 1);
         Assert.Contains("building Park at 1,1 level 1", Screen);
+        Build("2", "Park", -2, -2);
+        Assert.Contains("building Park at -2,-2 level 1", Screen);
     }
 
     [Fact]

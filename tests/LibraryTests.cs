@@ -36,7 +36,8 @@ public class LibraryTests : Play
         Assert.Equal(new[] { "Money=0", "Gold=2", "Money=7" }, changes.Take(3));
 
         wallet.Add(new Resource(Resource.Type.Level, 0));
-        Assert.False(wallet.Contains(new Resource(Resource.Type.Level, 5)));
+        bool holdsLevel = wallet.Contains(new Resource(Resource.Type.Level, 5));
+        Assert.False(holdsLevel);
         Assert.True(wallet.Remove(new Resource(Resource.Type.Money, 1)));
         Assert.Equal(0, wallet[Resource.Type.Money]);
         Assert.Equal(4, wallet.Count);

@@ -68,6 +68,7 @@ namespace UnityEngine
             nextScene = null;
             QuitRequested = false;
             Time.time = 0;
+            fixedClock = 0;
             Time.timeScale = 1;
             Input.pressed.Clear();
             Input.axes.Clear();
