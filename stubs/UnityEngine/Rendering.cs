@@ -12,7 +12,6 @@ namespace UnityEngine
     /// </summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public RenderTexture targetTexture { get; set; }
         public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
