@@ -114,7 +114,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames over that many seconds of frames (game time stands still while timeScale is 0).
+        /// Runs frames of FrameTime each over that many seconds; while timeScale is 0 game time
+        /// stands still but the frames run.
         /// </summary>
         public static void Run(float seconds)
         {
