@@ -60,7 +60,7 @@ public class BuildingInstance : MonoBehaviour
             GameController.self.AddMoney(info.data.baseProperties.onBuild);
         level++;
         HidePopup();
-        StartCycle(0);
+        StartCycle();
         return true;
     }
 
@@ -70,7 +70,7 @@ public class BuildingInstance : MonoBehaviour
             return;
         GameController.self.AddMoney(Scaled(info.data.baseProperties.onPress, StaticGameSettings.UpdgradeGaveCoefficient, level - 1));
         HidePopup();
-        StartCycle(0);
+        StartCycle();
     }
 
     public void BoostUpgrade()
@@ -90,13 +90,12 @@ public class BuildingInstance : MonoBehaviour
             ShowPopup();
     }
 
-    private void StartCycle(float from)
+    private void StartCycle()
     {
-        if (timer)
-            Destroy(timer);
+        HideTimer();
         ready = false;
         running = CycleTime > 0;
-        elapsed = from;
+        elapsed = 0;
         if (running)
             ShowTimer();
     }
@@ -113,6 +112,12 @@ public class BuildingInstance : MonoBehaviour
         popup = gui.ShowReadyPopup(transform.position + shift);
     }
 
+    private void HideTimer()
+    {
+        if (timer)
+            Destroy(timer);
+    }
+
     private void HidePopup()
     {
         if (popup)
@@ -123,8 +128,7 @@ public class BuildingInstance : MonoBehaviour
     {
         running = false;
         ready = true;
-        if (timer)
-            Destroy(timer);
+        HideTimer();
         ShowPopup();
     }
 
@@ -150,8 +154,7 @@ public class BuildingInstance : MonoBehaviour
 
     void OnDestroy()
     {
-        if (timer)
-            Destroy(timer);
+        HideTimer();
         HidePopup();
     }
 
