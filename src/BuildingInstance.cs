@@ -30,7 +30,7 @@ public class BuildingInstance : MonoBehaviour
     }
 
     public bool AllowActions { get { return level > 0 && !running; } }
-    public bool AllowMove { get { return !running; } }
+    public bool AllowMove { get { return level > 0; } }
     public bool AllowInfo { get { return info.data.buildingType != Building.Type.Road; } }
 
     /// <summary>
@@ -81,13 +81,17 @@ public class BuildingInstance : MonoBehaviour
 
     public void MoveBegin()
     {
+        HideTimer();
         HidePopup();
     }
 
+    /// <summary>
+    /// The cycle runs on during the move; its boards come back where the building now stands.
+    /// </summary>
     public void MoveEnd()
     {
-        if (ready)
-            ShowPopup();
+        MoveBegin();
+        Start();
     }
 
     private void StartCycle()

@@ -123,11 +123,11 @@ public class JobTests : Play
     {
         Do("click Play");
         Build("0", "Market", 1, 1);
-        Do(Tap(1, 1), "click TimerBoost", "click Yes", "click Move", "wait 1");
-        Assert.DoesNotContain("Ready", Screen);
+        Do(Tap(1, 1), "click Move", "wait 1");
+        Assert.DoesNotContain("Timer", Screen);
         Do(Tap(3, 2), "click Commit");
         Assert.Contains("building Market at 3,2 level 1", Screen);
-        Assert.Contains("Ready", Screen);
+        Assert.Matches(@"Timer at \(609, 468\)\n +Time: 00:17", Screen);
         Build("2", "Park", 1, 1);
         Do(Tap(1, 1), "click Move", "wait 1");
         Do(Tap(-2, -2), "click Cancel");
