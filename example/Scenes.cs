@@ -245,13 +245,15 @@ public static class Scenes
         gui.list.element = entry.GetComponent<GUIInfo>();
         gui.list.element.name = Label("Name", entry, "");
         gui.list.element.icon = UI("Icon", entry, typeof(Image)).GetComponent<Image>();
-        Button("CloseList", list, () => list.SetActive(false));
+        // The tabs and a list are never open together, so a tab cannot add to the open list.
+        UnityAction showTabs = () => { list.SetActive(false); gui.buildinglist.SetActive(true); };
+        Button("CloseList", list, showTabs);
 
         gui.buildinglist = Board("Tabs", canvas);
         for (int i = 0; i < 4; i++)
         {
             int tab = i;
-            Button("Tab" + i, gui.buildinglist, () => gui.ShowBuildingList(tab));
+            Button("Tab" + i, gui.buildinglist, () => { gui.buildinglist.SetActive(false); gui.ShowBuildingList(tab); });
         }
         Button("CloseTabs", gui.buildinglist, () => { gui.buildinglist.SetActive(false); list.SetActive(false); });
 
@@ -275,7 +277,7 @@ public static class Scenes
         Button("No", gui.boostConfirm, () => gui.boostConfirm.SetActive(false));
 
         gui.buildbar = UI("BuildBar", canvas);
-        Button("Shop", gui.buildbar, () => gui.buildinglist.SetActive(true));
+        Button("Shop", gui.buildbar, showTabs);
         Button("Road", gui.buildbar, gui.BuildRoad);
         Button("RoadV", gui.buildbar, gui.BuildRoadV);
         Button("RoadH", gui.buildbar, gui.BuildRoadH);
