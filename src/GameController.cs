@@ -86,6 +86,9 @@ public class GameController : MonoBehaviour, ISubscribablePropertyCollection  {
         // Read order must mirror Save: the threshold first, then the collection.
         nextLevelHappiness = r.ReadInt32();
         ResourceCollection res = r.ReadResourceCollection();
+        // Level goes in quietly first, so that the Happiness handler fills the bar for the loaded
+        // level.
+        playerResource.SneakModify(Resource.Type.Level, res[Resource.Type.Level]);
         foreach (Resource rs in res)
         {
             // Writing through the indexer notifies listeners for each loaded resource.
@@ -167,8 +170,9 @@ public class GameController : MonoBehaviour, ISubscribablePropertyCollection  {
         {
             nextLevelHappiness = (int)(StaticGameSettings.NextLevelHappiness * nextLevelHappiness);
             playerResource[Resource.Type.Level]++;
-            // Setting Happiness re-enters this handler through its own subscription.
-            playerResource[Resource.Type.Happiness] = (int)lastLevelHappiness;
+            // Setting Happiness re-enters this handler through its own subscription, which shows
+            // the progress towards the new threshold.
+            playerResource[Resource.Type.Happiness] = happiness;
         }
     }
 

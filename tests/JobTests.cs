@@ -220,12 +220,16 @@ public class JobTests : Play
         string screen = Screen;
         Assert.Matches(@"LevelUp\n +NewLevel: 1\n +Award\n +Row\n +Icon <Money>\n +Count: 350\n +Row\n +Icon <Gold>\n +Count: 1", screen);
         Assert.Contains("Level: 1", screen);
+        Assert.Contains("Happiness: 120", screen);
+        Assert.Contains("Relation 0.17", screen);
         Assert.Equal(1000 - 300 + 350, Count(Money));
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("sound: levelup", console.ToString());
         Do("click CloseLevelUp");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(220, GameController.self.nextLevelHappiness);
+        Do("click Menu", "click Play");
+        Assert.Contains("Relation 0.17", Screen);
     }
 
     [Fact]
