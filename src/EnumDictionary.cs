@@ -161,12 +161,16 @@ public partial class EnumDictionary<EnumType, ValueType> :
     }
 
     /// <summary>
-    /// Insert and Add change only a temporary copy of the values, so the dictionary is left
-    /// unchanged.
+    /// Values from index on move one key further in EnumType declaration order; Add puts the item
+    /// after the last one.
     /// </summary>
     public void Insert(int index, ValueType item)
     {
-        Base.Values.ToList().Insert(index, item);
+        List<ValueType> values = Base.Values.ToList();
+        values.Insert(index, item);
+        System.Array keys = System.Enum.GetValues(typeof(EnumType));
+        for (int i = values.Count - 1; i >= index; i--)
+            Base[(EnumType)keys.GetValue(i)] = values[i];
     }
 
     public void RemoveAt(int index)
@@ -187,14 +191,14 @@ public partial class EnumDictionary<EnumType, ValueType> :
 
     public bool Remove(ValueType item)
     {
-        // First throws InvalidOperationException when no value matches, so this never returns
-        // false for a missing item.
+        if (!Contains(item))
+            return false;
         return Base.Remove(Base.First(x => x.Value.Equals(item)).Key);
     }
 
     public void Add(ValueType item)
     {
-        Base.Values.ToList().Add(item);
+        Insert(Count, item);
     }
 
     public void GetObjectData(SerializationInfo info, StreamingContext context)

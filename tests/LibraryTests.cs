@@ -33,7 +33,7 @@ public class LibraryTests : Play
         wallet.Add(Of(7, 0));
         wallet.Multiply(0.5f);
         Assert.Equal(new[] { 3, 1, 0, 0 }, Values(wallet));
-        Assert.Equal(new[] { "Money=0", "Gold=2", "Money=7" }, changes.Take(3));
+        Assert.Equal(new[] { "Money=0", "Gold=2", "Money=7", "Money=3", "Gold=1", "Happiness=0", "Level=0" }, changes);
 
         wallet.Add(new Resource(Resource.Type.Level, 0));
         bool holdsLevel = wallet.Contains(new Resource(Resource.Type.Level, 5));
@@ -64,6 +64,13 @@ public class LibraryTests : Play
         d.OnAfterDeserialize();
         Assert.Equal(4, d.Base[Resource.Type.Level]);
         Assert.Equal(new[] { 1, 2, 3, 4 }, (IEnumerable<int>)d);
+
+        var values = new EnumDictionary<Resource.Type, int>();
+        values.Add(5);
+        values.Add(8);
+        values.Insert(1, 6);
+        Assert.Equal(new[] { 5, 6, 8 }, (IEnumerable<int>)values);
+        Assert.Equal(8, values.Base[Resource.Type.Happiness]);
     }
 
     [Fact]
