@@ -301,7 +301,7 @@ public partial class LevelController : MonoBehaviour {
     {
         set {
             if (Commit()) {
-                CommitSuccesfull.NotifyPropertyChanged("Value", targetInstance);
+                CommitSuccesfull.NotifyPropertyChanged("Value", target ? targetInstance : null);
             }
         }
     }
@@ -570,7 +570,8 @@ public partial class LevelController : MonoBehaviour {
             {
                 GameController.self.Save(file);
                 // The count is written before the buildings, and Load reads exactly this many. An
-                // exception partway through therefore leaves a count the file does not match.
+                // exception partway through leaves a count the file does not match, so it goes on
+                // to the caller.
                 file.Write(buildings.Values.Count);
                 
                 try
@@ -580,6 +581,7 @@ public partial class LevelController : MonoBehaviour {
                 } catch (System.Exception e)
                 {
                     Debug.LogError(e.Message);
+                    throw;
                 }
             }
         }
