@@ -20,7 +20,7 @@ public class GUILevelUpBoard : MonoBehaviour
             Level.text = level.ToString();
         }
 
-        if (resourceProvider != null)
+        if (resourceProvider != null && MoneyHolder != null)
         {
             resourceProvider.Set(resourceProvider.elementTemplate, MoneyHolder, StaticGameSettings.LevelAward(level));
         }

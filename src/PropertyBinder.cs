@@ -28,7 +28,7 @@ public class PropertyBinder : MonoBehaviour
         }
         catch (System.Exception)
         {
-            Debug.LogError("Unable to convert '" + o.ToString() + "' to '" + destination.Type.ToString() + "'.");
+            Debug.LogError("Unable to convert '" + o + "' to '" + destination.Type + "'.");
         }
     }
 }

@@ -47,6 +47,8 @@ public class SelfScreen : MonoBehaviour
         RenderTexture.active = null;
         c.targetTexture = null;
         byte[] byteImage = screenshot.EncodeToPNG();
+        Destroy(r);
+        Destroy(screenshot);
         File.WriteAllBytes(@"d:\Source\Dropbox\Public\screen" + i + ".png", byteImage);
         PlayerPrefs.SetInt("LastScreenshot", i + 1);
     }

@@ -263,12 +263,18 @@ namespace UnityEngine
 
         /// <summary>
         /// OnDisable, then OnDestroy for what woke, over the whole hierarchy; then it leaves its parent.
+        /// An asset such as a texture is only marked destroyed.
         /// </summary>
         static void Kill(Object o)
         {
             if (o.dying)
                 return;
             var go = o as GameObject;
+            if (go is null && !(o is Component))
+            {
+                o.dying = o.destroyed = true;
+                return;
+            }
             List<Component> parts = go is null ? new List<Component> { (Component)o }
                 : Tree(go).SelectMany(g => g.components).ToList();
             List<Object> all = go is null ? new List<Object> { o } : Tree(go).Concat<Object>(parts).ToList();
