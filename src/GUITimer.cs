@@ -19,7 +19,7 @@ public class GUITimer : GUIPopup
         float time = currentTime * totalTime;
         try
         {
-            Coroutine co = StartCoroutine(UpdateTimer(time, totalTime));
+            StartCoroutine(UpdateTimer(time, totalTime));
         }
         catch (System.Exception) { Debug.Log("SA)"); }
     }

@@ -13,7 +13,7 @@ public class PropertyBinder : MonoBehaviour
     void Start()
     {
         (source.Value as SubscribableProperty)
-                .Subscribe(new OnPropertyChangedActionType(Set));
+                .Subscribe(Set);
     }
 
     /// <summary>
