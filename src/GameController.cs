@@ -152,10 +152,8 @@ public class GameController : MonoBehaviour, ISubscribablePropertyCollection  {
             onResourceChangedEvents[res].Invoke(count);
     }
 
-    private void HappinessChanged(string s, int value)
+    private void HappinessChanged(string s, int happiness)
     {
-        int happiness = value;
-
         // The previous threshold is derived by dividing the current one by the growth factor. It
         // is 0 on level zero, so the bar fills from zero.
         float lastLevelHappiness = 0;
@@ -163,7 +161,7 @@ public class GameController : MonoBehaviour, ISubscribablePropertyCollection  {
             lastLevelHappiness = nextLevelHappiness/ StaticGameSettings.NextLevelHappiness;
         // Progress ratio for the bar. For example, happiness 250 between 200 and 300 gives 0.5.
         // This needs a "Relation" subscriber, or the lookup throws.
-        customFloatEvents["Relation"].Invoke(((float)happiness - lastLevelHappiness) / (float)(nextLevelHappiness - lastLevelHappiness));
+        customFloatEvents["Relation"].Invoke((happiness - lastLevelHappiness) / (nextLevelHappiness - lastLevelHappiness));
         // Loops so that a large gain can pass several thresholds at once. Each pass grows the
         // threshold by the factor and raises Level.
         while (happiness >= nextLevelHappiness)
