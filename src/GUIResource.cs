@@ -73,7 +73,7 @@ public class GUIResource : MonoBehaviour
         {
             go.transform.SetParent(cont.transform);
             go.transform.localPosition = Vector3.zero;
-            go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            go.transform.localScale = Vector3.one;
         }
         else
         {

@@ -16,7 +16,7 @@ public class UpdateParameter: MonoBehaviour {
 	}
 
 	protected virtual void Default(){
-		this.Value.NotifyPropertyChanged ("Value", new Vector3 (1.0f, 1.0f, 1.0f));
+		this.Value.NotifyPropertyChanged ("Value", Vector3.one);
 	}
 
 	/// <summary>
