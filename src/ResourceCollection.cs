@@ -75,7 +75,7 @@ public class ResourceCollection: IEnumerable<Resource>, ISubscribableProperty, I
 			Resources[type] = value;
 			// The property name is the enum name at that position, so it parses back to the same
 			// type in subscribers, and the int goes with it as through the other indexer.
-			NotifyPropertyChanged(Enum.GetNames(typeof(Resource.Type)).GetValue(type).ToString(),value.Value);
+			NotifyPropertyChanged(Enum.GetNames(typeof(Resource.Type))[type],value.Value);
 		}
 	}
 	//------------------------------------------
