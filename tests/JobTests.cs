@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, played from the start, then the rules those jobs rest on.
+/// One test a job of the game, played from the start, then the rules those jobs rest on.
 /// </summary>
 public class JobTests : Play
 {

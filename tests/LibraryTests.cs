@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The library calls (job 20) and the rules under the jobs.
+/// The library calls and the rules under the jobs.
 /// </summary>
 public class LibraryTests : Play
 {
